@@ -6,7 +6,6 @@ using System.IO;
 using System.Text;
 using Microsoft.Win32;
 using XPTable.Models;
-using XPTable.Sorting;
 using UtilityLibrary.WinControls;
 
 namespace WelteRix.TeamServer {

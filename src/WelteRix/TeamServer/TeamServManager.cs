@@ -6,11 +6,9 @@ namespace WelteRix.TeamServer
 	using System.ComponentModel;
 	using System.Threading;
 	using System.Windows.Forms;
-	using XPTable.Editors;
 	using XPTable.Events;
 	using XPTable.Models;
 	using XPTable.Renderers;
-	using XPTable.Sorting;
 	
 
 	public class TeamServManager : System.Windows.Forms.Form
@@ -299,7 +297,6 @@ namespace WelteRix.TeamServer
 			this.btnSettings.TabIndex = 2;
 			this.btnSettings.Text = "Karbantarás";
 			this.btnSettings.TextAlign = System.Drawing.ContentAlignment.BottomCenter;
-			this.btnSettings.Visible = false;
 			this.btnSettings.Click += new System.EventHandler(this.btnSettings_Click);
 			// 
 			// spt2
@@ -736,7 +733,7 @@ namespace WelteRix.TeamServer
 						if(wh.CheckInNoEvent(GetLocalPath(cell.Row.Cells[1].Text),cell.Row.Cells[1].Text))
 						{
 							log.WriteInfo(Thread.CurrentThread.GetHashCode(),"Check In (1) OK");
-							while(wh.DoCheckIn(out CurProgress,out FileSize, out TotalBytesLeft))
+							while(wh.DoCheckIn(ref CurProgress,ref FileSize, ref TotalBytesLeft))
 								cell.Row.Cells[2].Data=CurProgress;
 							
 							log.WriteInfo(Thread.CurrentThread.GetHashCode(),"Check In (2) OK");
@@ -767,7 +764,7 @@ namespace WelteRix.TeamServer
 						if(wh.CheckOutNoEvent(cell.Row.Cells[1].Text,GetLocalPath(cell.Row.Cells[1].Text)))
 						{
 							log.WriteInfo(Thread.CurrentThread.GetHashCode(),"Check Out (1) OK");
-							while(wh.DoCheckOut(out CurProgress, out FileSize, out TotalBytesLeft))
+							while(wh.DoCheckOut(ref CurProgress, ref FileSize, ref TotalBytesLeft))
 								cell.Row.Cells[2].Data=CurProgress;
 							log.WriteInfo(Thread.CurrentThread.GetHashCode(),"Check Out (2) OK");
 							cell.Row.Cells[4].Enabled=true;
@@ -799,7 +796,7 @@ namespace WelteRix.TeamServer
 						if(wh.CheckInNoEvent(FileName,cell.Row.Cells[1].Text))
 						{
 							log.WriteInfo(Thread.CurrentThread.GetHashCode(),"Upload (1) OK");
-							while(wh.DoCheckIn(out CurProgress,out FileSize, out TotalBytesLeft))
+							while(wh.DoCheckIn(ref CurProgress,ref FileSize, ref TotalBytesLeft))
 								cell.Row.Cells[2].Data=CurProgress;
 							log.WriteInfo(Thread.CurrentThread.GetHashCode(),"Upload (2) OK");
 							cell.Row.Cells[4].Enabled=false;
@@ -899,9 +896,8 @@ namespace WelteRix.TeamServer
 		{
 			if(openFileDialog1.ShowDialog()!=System.Windows.Forms.DialogResult.Cancel)
 			{
-				// Takes the text after the last backslash as the name to show and use on the
-				// server. A path without a backslash is used whole.
-				string FileName=openFileDialog1.FileName.Substring(openFileDialog1.FileName.LastIndexOf("\\")+1);
+				// Takes the file name part of the path as the name to show and use on the server.
+				string FileName=System.IO.Path.GetFileName(openFileDialog1.FileName);
 				this.FilesTableModel.Rows.Add(new XPTable.Models.Row(
 					new XPTable.Models.Cell[]
 						{

@@ -3,9 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using UtilityLibrary;
-using UtilityLibrary.Data;
-using UtilityLibrary.Web;
-using Support;
 
 namespace WelteRix.TeamServer.Dialogs
 {
