@@ -1,0 +1,247 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using WelteRix.TeamServer;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// A Team Server on the local web host (stubs/webhost.sh), installed once by the program's own
+	/// installer, with an administrator and a simple user.
+	/// </summary>
+	public static class Host
+	{
+		public const string Home = "http://127.0.0.1:8080";
+		public static readonly string Root = Environment.GetEnvironmentVariable("TEAMSERV_HOST") ?? "/tmp/teamserv-host";
+		private static bool installed;
+
+		public static void Install()
+		{
+			if (installed)
+				return;
+			Process.Start(new ProcessStartInfo("mariadb", "teamserv -e \"DROP TABLE IF EXISTS CheckedOutFiles, users, Messages\"") { UseShellExecute = false }).WaitForExit();
+			foreach (string file in Directory.GetFiles(Root + "/wwwroot", "*", SearchOption.AllDirectories))
+				File.Delete(file);
+			// The installer reads the software beside the running program, here the test host.
+			Directory.CreateDirectory(Application.StartupPath + "/Software");
+			foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory + "/Software", "*.php"))
+				File.Copy(file, Application.StartupPath + "/Software/" + Path.GetFileName(file), true);
+			SoftwareInstal si = new SoftwareInstal();
+			si.server = "127.0.0.1";
+			si.user = "teamserv";
+			si.pass = "teamserv";
+			si.port = 21;
+			si.serverpath = Home;
+			string[,] fields = { { "txtSqlServer", "localhost" }, { "txtSqlUser", "teamserv" }, { "txtSqlPass", "teamserv" }, { "txtSqlDBName", "teamserv" },
+				{ "txtAUser", "admin" }, { "txtAPass", "adminpass" }, { "txtAEMail", "admin@example.com" } };
+			for (int i = 0; i < fields.GetLength(0); i++)
+				((TextBox)Priv.Get(si, fields[i, 0])).Text = fields[i, 1];
+			Priv.Call(si, "button1_Click", null, EventArgs.Empty);
+			Assert.True(((Button)Priv.Get(si, "btnInstall")).Enabled);
+			Assert.Equal(new string[] { "Információ: A telepítés sikeres!!!" }, AnswerMessageBoxes(() => Priv.Call(si, "Install")));
+			installed = true;
+			WebHandler admin = Login("admin", "adminpass");
+			Assert.True(admin.PHPValidate(admin.PHPAddUser("user2", "pass2", "user2@example.com", Level.SimpleUser)), admin.LastError);
+			admin.Logout();
+		}
+
+		public static WebHandler Login(string name, string pass)
+		{
+			Install();
+			WebHandler wh = new WebHandler(Home, "127.0.0.1", "teamserv", "teamserv", 21);
+			Assert.True(wh.Login(name, pass), wh.LastError);
+			return wh;
+		}
+
+		/// <summary>
+		/// Runs the action and closes each message box it shows; gives their captions.
+		/// </summary>
+		public static string[] AnswerMessageBoxes(Action action)
+		{
+			ArrayList captions = new ArrayList();
+			bool done = false;
+			Thread closer = new Thread(() =>
+			{
+				while (!done)
+				{
+					foreach (Form form in new ArrayList(Application.OpenForms))
+						if (form.GetType().Name == "MessageBoxForm" && form.Visible && !captions.Contains(form))
+						{
+							captions.Add(form);
+							form.BeginInvoke(new MethodInvoker(form.Close));
+						}
+					Thread.Sleep(100);
+				}
+			});
+			closer.IsBackground = true;
+			closer.Start();
+			try { action(); }
+			finally { done = true; }
+			string[] result = new string[captions.Count];
+			for (int i = 0; i < captions.Count; i++)
+				result[i] = ((Form)captions[i]).Text + ": " + Priv.Get(captions[i], "msgbox_text");
+			return result;
+		}
+	}
+
+	public class ServerTests
+	{
+		[Fact]
+		public void LoginGivesIdAndLogoutEndsTheSession()
+		{
+			Host.Install();
+			WebHandler wh = new WebHandler(Host.Home, "127.0.0.1", "teamserv", "teamserv", 21);
+			Assert.False(wh.Login("admin", "rossz"));
+			Assert.StartsWith("TSE003", wh.LastError);
+			Assert.True(wh.Login("admin", "adminpass"), wh.LastError);
+			Assert.True(wh.LogedIn);
+			Assert.Equal(1, wh.UserId);
+			int id = wh.UserId;
+			Assert.True(wh.Logout(), wh.LastError);
+			Assert.False(wh.LogedIn);
+			wh.UserId = id;
+			Assert.False(wh.PHPValidate(wh.PHPGetUsers()));
+			Assert.StartsWith("TSE016", wh.LastError);
+		}
+
+		private static void Transfer(WebHandler wh, bool upload)
+		{
+			int progress = 0;
+			long size = 0, moved = 0;
+			if (upload)
+				while (wh.DoCheckIn(ref progress, ref size, ref moved)) {}
+			else
+				while (wh.DoCheckOut(ref progress, ref size, ref moved)) {}
+		}
+
+		private static void Upload(WebHandler wh, string name, string text)
+		{
+			string local = Path.Combine(Priv.TempDir(), name);
+			File.WriteAllText(local, text);
+			Assert.True(wh.CheckInNoEvent(local, name), wh.LastError);
+			Transfer(wh, true);
+		}
+
+		[Fact]
+		public void CheckOutAndInMoveTheFileAndHoldItForOneUser()
+		{
+			WebHandler admin = Host.Login("admin", "adminpass");
+			WebHandler other = Host.Login("user2", "pass2");
+			try
+			{
+				Upload(admin, "terv.txt", "első változat");
+				string local = Path.Combine(Priv.TempDir(), "terv.txt");
+				Assert.True(admin.CheckOutNoEvent("terv.txt", local), admin.LastError);
+				Transfer(admin, false);
+				Assert.Equal("első változat", File.ReadAllText(local));
+
+				Assert.False(other.CheckOutNoEvent("terv.txt", Path.Combine(Priv.TempDir(), "terv.txt")));
+				Assert.StartsWith("TSE006", other.LastError);
+				Assert.False(other.CheckInNoEvent(local, "terv.txt"));
+				Assert.StartsWith("TSE005", other.LastError);
+
+				File.WriteAllText(local, "második változat, hosszabb");
+				Assert.True(admin.CheckInNoEvent(local, "terv.txt"), admin.LastError);
+				Transfer(admin, true);
+				Assert.Equal("második változat, hosszabb", File.ReadAllText(Host.Root + "/wwwroot/Files/terv.txt"));
+				Assert.True(other.CheckOutNoEvent("terv.txt", Path.Combine(Priv.TempDir(), "terv.txt")), other.LastError);
+				Transfer(other, false);
+				Assert.True(other.PHPValidate(other.PHPCheckIn("terv.txt")));
+			}
+			finally
+			{
+				admin.Logout();
+				other.Logout();
+			}
+		}
+
+		[Fact]
+		public void PollingReportsEachFileWithItsState()
+		{
+			WebHandler wh = Host.Login("admin", "adminpass");
+			Upload(wh, "jegyzet.txt", "x");
+			wh.Logout();
+			ArrayList files = null;
+			AutoResetEvent changed = new AutoResetEvent(false);
+			wh.TimeToWait = 100;
+			wh.FilesChangedEvent += delegate(ArrayList f) { files = f; changed.Set(); };
+			Assert.True(wh.Login("admin", "adminpass"), wh.LastError);
+			try
+			{
+				Assert.True(changed.WaitOne(10000));
+				Assert.Contains("jegyzet.txt|Checked In", files.ToArray());
+				Assert.True(wh.PHPValidate(wh.PHPCheckOut("jegyzet.txt")));
+				Assert.True(changed.WaitOne(10000));
+				Assert.Contains("jegyzet.txt|Checked Out(admin)", files.ToArray());
+			}
+			finally
+			{
+				wh.PHPCheckIn("jegyzet.txt");
+				wh.Logout();
+			}
+		}
+
+		[Fact]
+		public void AdministratorManagesUsers()
+		{
+			WebHandler admin = Host.Login("admin", "adminpass");
+			WebHandler other = Host.Login("user2", "pass2");
+			try
+			{
+				Assert.StartsWith("ok ret admin|user2", admin.PHPGetUsers());
+				Assert.False(other.PHPValidate(other.PHPAddUser("x", "y", "z@example.com", Level.Developer)));
+				Assert.StartsWith("TSE017", other.LastError);
+				Assert.True(admin.PHPValidate(admin.PHPAddUser("ideiglenes", "jelszo", "i@example.com", Level.Developer)), admin.LastError);
+				string users = admin.PHPGetUsers();
+				Assert.EndsWith("|ideiglenes", users);
+				int position = users.Substring(7).Split('|').Length - 1;
+				Assert.True(admin.PHPValidate(admin.PHPDelUser(position.ToString())), admin.LastError);
+				Assert.DoesNotContain("ideiglenes", admin.PHPGetUsers());
+			}
+			finally
+			{
+				admin.Logout();
+				other.Logout();
+			}
+		}
+
+		[Fact]
+		public void MessageReachesItsAddressee()
+		{
+			WebHandler admin = Host.Login("admin", "adminpass");
+			WebHandler other = Host.Login("user2", "pass2");
+			try
+			{
+				Assert.True(admin.PHPValidate(admin.PHPWriteMessage("user2", "Szia & jó munkát!")), admin.LastError);
+				Assert.Equal("ok ret admin#Szia & jó munkát!", other.PHPGetMessages(true));
+				Assert.Equal("ok ret ", other.PHPGetMessages(false));
+			}
+			finally
+			{
+				admin.Logout();
+				other.Logout();
+			}
+		}
+
+		[Fact]
+		public void NewTeamServSeesTheSoftwareInstalled()
+		{
+			Host.Install();
+			NewTeamServ nts = new NewTeamServ();
+			nts.txtTSName.Text = "Helyi";
+			nts.txtHomelap.Text = Host.Home;
+			nts.txtServer.Text = "127.0.0.1";
+			nts.txtUser.Text = "teamserv";
+			nts.txtPass.Text = "teamserv";
+			Priv.Call(nts, "btnGetState_Click", null, EventArgs.Empty);
+			Assert.False(((Button)Priv.Get(nts, "btnInstallSoftware")).Enabled);
+			nts.txtHomelap.Text = Host.Home + "/nincs";
+			Priv.Call(nts, "btnGetState_Click", null, EventArgs.Empty);
+			Assert.True(((Button)Priv.Get(nts, "btnInstallSoftware")).Enabled);
+		}
+	}
+}
