@@ -574,6 +574,13 @@ namespace WelteRix.TeamServer
 		/// </summary>
 		public void MakeRows(object state)
 		{
+			// The table and the log box belong to the window's thread, so a pool thread hands
+			// the work over to it.
+			if(this.InvokeRequired)
+			{
+				this.Invoke(new WaitCallback(this.MakeRows),new object[]{state});
+				return;
+			}
 			try
 			{
 				this.table1.SuspendLayout();
@@ -1047,6 +1054,12 @@ namespace WelteRix.TeamServer
 		/// </summary>
 		private void wh_FilesChangedEvent(System.Collections.ArrayList Files)
 		{
+			// Raised on the polling thread: the window is touched only on its own thread.
+			if(this.InvokeRequired)
+			{
+				this.BeginInvoke(new FilesChanged(this.wh_FilesChangedEvent),new object[]{Files});
+				return;
+			}
 			try
 			{
 				if(ActiveThreads==0)

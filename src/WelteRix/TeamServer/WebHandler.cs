@@ -677,10 +677,19 @@ namespace WelteRix.TeamServer
         //Rtb-be:
         if(rtb!=null)
         {
-          // The whole text is reassigned, which fires TextChanged on ThreadMonitor and scrolls it
-          // to the end.
-          rtb.Text=rtb.Text+text+Environment.NewLine;
-          this.rtb.Refresh();
+          // The text box may only be changed on its own thread, so another thread hands the line
+          // over to it.
+          MethodInvoker append=delegate
+          {
+            // The whole text is reassigned, which fires TextChanged on ThreadMonitor and scrolls it
+            // to the end.
+            rtb.Text=rtb.Text+text+Environment.NewLine;
+            this.rtb.Refresh();
+          };
+          if(rtb.InvokeRequired)
+            rtb.BeginInvoke(append);
+          else
+            append();
         }
         //Logba:
         log.WriteInfo("InfoDownloaderThread => "+text);
