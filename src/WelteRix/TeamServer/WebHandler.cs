@@ -815,6 +815,10 @@ namespace WelteRix.TeamServer
         }
       
       }
+      catch(ThreadAbortException)
+      {
+        // Logout ends the poller with Abort: that is no error to report.
+      }
       catch(Exception e)
       {
         WriteLine(e.Message,5);
