@@ -58,32 +58,48 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Runs the action and closes each message box it shows; gives their captions.
+		/// Runs the action and answers each modal form it shows on the form's own thread; gives
+		/// the forms in the order they came.
 		/// </summary>
-		public static string[] AnswerMessageBoxes(Action action)
+		public static ArrayList Answer(Action action, Action<Form> answer)
 		{
-			ArrayList captions = new ArrayList();
+			ArrayList seen = new ArrayList();
 			bool done = false;
-			Thread closer = new Thread(() =>
+			Thread answerer = new Thread(() =>
 			{
 				while (!done)
 				{
 					foreach (Form form in new ArrayList(Application.OpenForms))
-						if (form.GetType().Name == "MessageBoxForm" && form.Visible && !captions.Contains(form))
+						if (form.Visible && form.Modal && !seen.Contains(form))
 						{
-							captions.Add(form);
-							form.BeginInvoke(new MethodInvoker(form.Close));
+							seen.Add(form);
+							form.BeginInvoke(new MethodInvoker(() => answer(form)));
+							// A form that its answer leaves open is closed: a broken dialog fails its
+							// test instead of hanging it.
+							for (int wait = 0; wait < 50 && form.DialogResult == DialogResult.None; wait++)
+								Thread.Sleep(100);
+							if (form.DialogResult == DialogResult.None)
+								form.BeginInvoke(new MethodInvoker(form.Close));
 						}
 					Thread.Sleep(100);
 				}
 			});
-			closer.IsBackground = true;
-			closer.Start();
+			answerer.IsBackground = true;
+			answerer.Start();
 			try { action(); }
 			finally { done = true; }
-			string[] result = new string[captions.Count];
-			for (int i = 0; i < captions.Count; i++)
-				result[i] = ((Form)captions[i]).Text + ": " + Priv.Get(captions[i], "msgbox_text");
+			return seen;
+		}
+
+		/// <summary>
+		/// Runs the action and closes each message box it shows; gives their captions and texts.
+		/// </summary>
+		public static string[] AnswerMessageBoxes(Action action)
+		{
+			ArrayList boxes = Answer(action, form => form.Close());
+			string[] result = new string[boxes.Count];
+			for (int i = 0; i < boxes.Count; i++)
+				result[i] = ((Form)boxes[i]).Text + ": " + Priv.Get(boxes[i], "msgbox_text");
 			return result;
 		}
 	}

@@ -1098,7 +1098,25 @@ namespace WelteRix.TeamServer
 			STG.pass=pass;
 			STG.port=port;
 			STG.UserId=UserId;
-			STG.ShowDialog();
+			if(wh!=null)
+			{
+				STG.txtUpdateW.Text=wh.TimeToWait.ToString();
+				STG.tbLogL.Value=wh.LogLevel;
+			}
+			// The values go to the running WebHandler only; nothing is stored.
+			if(STG.ShowDialog()==System.Windows.Forms.DialogResult.OK && wh!=null)
+			{
+				if(STG.txtUpdateW.Text!="")
+					wh.TimeToWait=Convert.ToInt32(STG.txtUpdateW.Text);
+				wh.LogLevel=STG.tbLogL.Value;
+				// Test mode shows the polling trace in a ThreadMonitor window.
+				if(STG.cbTestMode.Checked)
+				{
+					WelteRix.TeamServer.Dialogs.ThreadMonitor monitor=new WelteRix.TeamServer.Dialogs.ThreadMonitor();
+					monitor.Show();
+					wh.rtb=monitor.richTextBox1;
+				}
+			}
 		}
 
 		/// <summary>

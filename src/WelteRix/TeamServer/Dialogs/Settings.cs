@@ -20,11 +20,11 @@ namespace WelteRix.TeamServer.Dialogs
         private System.Windows.Forms.GroupBox gbOther;
         private System.Windows.Forms.Label lblUpdateW;
         private System.Windows.Forms.TextBox txtUName;
-        private UtilityLibrary.WinControls.NumericTextBox txtUpdateW;
+        public UtilityLibrary.WinControls.NumericTextBox txtUpdateW;
         private System.Windows.Forms.Label lblLogL;
-        private System.Windows.Forms.TrackBar tbLogL;
+        public System.Windows.Forms.TrackBar tbLogL;
         private System.Windows.Forms.Panel pnlLogL;
-        private System.Windows.Forms.CheckBox cbTestMode;
+        public System.Windows.Forms.CheckBox cbTestMode;
         private System.Windows.Forms.Button btnCancel;
         private System.Windows.Forms.Button btnOK;
         private string[] Users;
@@ -201,6 +201,7 @@ namespace WelteRix.TeamServer.Dialogs
             // 
             // btnCancel
             // 
+            this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.btnCancel.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             this.btnCancel.Location = new System.Drawing.Point(364, 288);
             this.btnCancel.Name = "btnCancel";
@@ -209,6 +210,7 @@ namespace WelteRix.TeamServer.Dialogs
             // 
             // btnOK
             // 
+            this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btnOK.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             this.btnOK.Location = new System.Drawing.Point(284, 288);
             this.btnOK.Name = "btnOK";
