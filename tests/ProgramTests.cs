@@ -56,6 +56,24 @@ namespace Tests
 		}
 
 		[Fact]
+		public void RefreshBuildsRowsWithButtonsByFileState()
+		{
+			using (TeamServManager form = new TeamServManager())
+			{
+				typeof(TeamServManager).GetField("FileNames", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form,
+					new System.Collections.ArrayList(new string[] { "a.txt|Checked In", "b.txt|Checked Out(masik)", "c.txt|Checked Out(admin)" }));
+				Global.Instance.CheckedOutFiles.Add("c.txt");
+				try { form.MakeRows(null); }
+				finally { Global.Instance.CheckedOutFiles.Remove("c.txt"); }
+				XPTable.Models.RowCollection rows = form.FilesTableModel.Rows;
+				Assert.Equal(3, rows.Count);
+				Assert.Equal(new object[] { "Becsekkolt", "a.txt", true, false }, new object[] { rows[0].Cells[0].Text, rows[0].Cells[1].Text, rows[0].Cells[3].Enabled, rows[0].Cells[4].Enabled });
+				Assert.Equal(new object[] { "Kicsekkolt(masik)", false, false }, new object[] { rows[1].Cells[0].Text, rows[1].Cells[3].Enabled, rows[1].Cells[4].Enabled });
+				Assert.Equal(new object[] { "Kicsekkolt(admin)", false, true }, new object[] { rows[2].Cells[0].Text, rows[2].Cells[3].Enabled, rows[2].Cells[4].Enabled });
+			}
+		}
+
+		[Fact]
 		public void ServerSavedByNewTeamServIsReadBackBySelector()
 		{
 			string old = Environment.CurrentDirectory;
