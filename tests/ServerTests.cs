@@ -226,14 +226,22 @@ namespace Tests
 		}
 
 		[Fact]
-		public void MessageReachesItsAddressee()
+		public void PollingHandsOnEachNewMessageOnce()
 		{
 			WebHandler admin = Host.Login("admin", "adminpass");
 			WebHandler other = Host.Login("user2", "pass2");
+			other.Logout();
+			ArrayList messages = ArrayList.Synchronized(new ArrayList());
+			AutoResetEvent arrived = new AutoResetEvent(false);
+			other.TimeToWait = 100;
+			other.NewMessageEvent += delegate(string m) { messages.Add(m); arrived.Set(); };
+			Assert.True(other.Login("user2", "pass2"), other.LastError);
 			try
 			{
 				Assert.True(admin.PHPValidate(admin.PHPWriteMessage("user2", "Szia & jó munkát!")), admin.LastError);
-				Assert.Equal("ok ret admin#Szia & jó munkát!", other.PHPGetMessages(true));
+				Assert.True(arrived.WaitOne(10000));
+				Thread.Sleep(1000);
+				Assert.Equal(new object[] { "admin: Szia & jó munkát!" }, messages.ToArray());
 				Assert.Equal("ok ret ", other.PHPGetMessages(false));
 			}
 			finally

@@ -1076,6 +1076,12 @@ namespace WelteRix.TeamServer
 		}
 		private void wh_NewMessageEvent(string Message)
 		{
+			// Raised on the polling thread: the box is shown on the window's thread, so polling goes on.
+			if(this.InvokeRequired)
+			{
+				this.BeginInvoke(new NewMessageDownloaded(this.wh_NewMessageEvent),new object[]{Message});
+				return;
+			}
 			System.Windows.Forms.MessageBox.Show("Üzenet:"+Message,"wh_NewMessageEvent");
 		}
 

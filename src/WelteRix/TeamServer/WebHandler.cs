@@ -804,6 +804,17 @@ namespace WelteRix.TeamServer
               // touch controls must marshal to the UI thread.
               this.FilesChangedEvent(NewFiles);
             }
+            WriteLine("Új üzenetek letöltése...",3);
+            string RetMsgs=PHPGetMessages(true);
+            if(RetMsgs.IndexOf(this.ok)!=-1)
+            {
+              string sRetMsgs=RetMsgs.Substring(RetMsgs.IndexOf(this.ok)+7);
+              if(sRetMsgs!="")
+                foreach(string m in sRetMsgs.Split('|'))
+                  this.NewMessageEvent(m.Substring(0,m.IndexOf('#'))+": "+m.Substring(m.IndexOf('#')+1));
+            }
+            else
+              WriteLine("Hiba: "+RetMsgs,5);
           }
           catch(Exception e)
           {
