@@ -976,9 +976,8 @@ namespace WelteRix.TeamServer
                 ServerSelector ss = new ServerSelector();
 				if(ss.ShowDialog()==System.Windows.Forms.DialogResult.OK)
 				{
-					// An existing WebHandler is reused with new settings, so the progress handler
-					// is attached only once. FilesChanged and NewMessage are added again on every
-					// login, however, so repeated logins stack duplicate handlers.
+					// An existing WebHandler is reused with new settings, so its progress,
+					// FilesChanged and NewMessage handlers are attached only once.
 					if(wh!=null)
 					{
 						wh.server=ss.server;
@@ -991,6 +990,8 @@ namespace WelteRix.TeamServer
 					{
 						wh=new WebHandler(ss.serverpath,ss.server,ss.user,ss.pass,ss.port);
 						wh.ProgressChangedEvent+=new ProgressChanged(wh_ProgressChangedEvent);
+						wh.FilesChangedEvent+=new FilesChanged(wh_FilesChangedEvent);
+						wh.NewMessageEvent+=new NewMessageDownloaded(wh_NewMessageEvent);
 					}
 					// These statics feed every per-command WebHandler made in
 					// ServerCommandExecuter.
@@ -1009,8 +1010,6 @@ namespace WelteRix.TeamServer
 					progress.rtb.Text+="Kapcsolódás a szerverhez..."+Environment.NewLine+"> ";
 					progress.Refresh();
 
-					wh.FilesChangedEvent+=new FilesChanged(wh_FilesChangedEvent);
-					wh.NewMessageEvent+=new NewMessageDownloaded(wh_NewMessageEvent);
 					wh.rtb=this.rtbInfos;
 		
 					progress.rtb.Text+="Bejelentkezés a Team Serverbe..."+Environment.NewLine+"> ";
