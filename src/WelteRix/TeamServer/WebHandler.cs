@@ -300,6 +300,10 @@ namespace WelteRix.TeamServer
     {
       if(LogedIn)
       {
+        // The poller holds this lock for a whole round, so it is paused and aborted between two
+        // rounds, never inside a request or a log line that it would leave open.
+        lock(this)
+        {
         try
         {
           // The poller is paused before the logout call so that it stops querying while the
@@ -342,6 +346,7 @@ namespace WelteRix.TeamServer
           }
           catch{}
           return false;
+        }
         }
       }
       else
@@ -712,6 +717,9 @@ namespace WelteRix.TeamServer
         // runs after the sleep.
         while(true)
         {
+          // Logout takes this lock, so it stops the poller only between rounds.
+          lock(this)
+          {
           try
           {
             WriteLine("Frissítés megkezdése...",5);
@@ -822,6 +830,7 @@ namespace WelteRix.TeamServer
           }
           // TimeToWait is in milliseconds, despite what the message text says.
           WriteLine("Következo frisítés: "+this.TimeToWait+" tizedmásodperc múlva.",5);
+          }
           Thread.Sleep(this.TimeToWait);
         }
       
