@@ -144,6 +144,20 @@ namespace Tests
 			Assert.Equal(1, html.Split(new string[] { "<TABLE" }, StringSplitOptions.None).Length - 1);
 			Assert.Contains("<TD class='ErrorT'>[hiba]</TD>", html);
 			Assert.Contains("</TABLE>", html);
+
+			// A bare name given later stays relative: the file goes to the current directory.
+			string old = Environment.CurrentDirectory;
+			Environment.CurrentDirectory = dir;
+			try
+			{
+				log.LogFileName = "masodik";
+				Assert.True(log.WriteError("újra"));
+			}
+			finally
+			{
+				Environment.CurrentDirectory = old;
+			}
+			Assert.Contains("[újra]", File.ReadAllText(Path.Combine(dir, "masodik.html")));
 		}
 
 		[Fact]
@@ -153,11 +167,11 @@ namespace Tests
 			data.Columns.Add("Név");
 			data.Columns.Add("Kor", typeof(int));
 			data.Rows.Add("Anna", 30);
-			data.Rows.Add("Béla", DBNull.Value);
+			data.Rows.Add("Béla <b>", DBNull.Value);
 			string html = HTML.GenerateTable(1, 0, "cap", "cell", data);
 			Assert.Equal("<TABLE border='1' cellspacing='0'>\n<TR>\n<TD class='cap'>Név</TD>\n<TD class='cap'>Kor</TD>\n</TR>\n"
 				+ "<TR>\n<TD class='cell'>Anna</TD>\n<TD class='cell'>30</TD>\n</TR>\n"
-				+ "<TR>\n<TD class='cell'>Béla</TD>\n<TD class='cell'></TD>\n</TR>\n</TABLE>\n", html);
+				+ "<TR>\n<TD class='cell'>B&#233;la &lt;b&gt;</TD>\n<TD class='cell'></TD>\n</TR>\n</TABLE>\n", html);
 			Assert.StartsWith(HTML.GenerateError(), HTML.GenerateTable(1, 0, "cap", "cell", null));
 		}
 

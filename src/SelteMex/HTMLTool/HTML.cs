@@ -323,8 +323,8 @@ namespace SelteMex.HTMLTool
                     for (int h = 0; h < Data.Rows[st].ItemArray.Length; h++)
                     {
                         // DBNull values become empty cells, because DBNull.ToString returns an
-                        // empty string.
-                        str += TD(Data.Rows[st].ItemArray[h].ToString(),TableClass);
+                        // empty string. Values are HTML-encoded, so markup in the data shows as text.
+                        str += TD(System.Net.WebUtility.HtmlEncode(Data.Rows[st].ItemArray[h].ToString()),TableClass);
                     }
                     str += TREnd();
                 }

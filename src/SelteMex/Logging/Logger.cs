@@ -1311,12 +1311,12 @@ namespace SelteMex.Logging
 			// program runs, at the cost of one open per line.
 			lock(typeof(Logger))
 			{
+				// A null message throws here, before the file is opened. Continuation lines are
+				// indented under the message column.
+				p_Message = p_Message.Replace("\r\n", "\r\n" + IndentString.Substring(0, LineIndent));
 				// Opened before the try, so a failure to open throws to the caller instead of
 				// returning false.
 				sw = File.AppendText(LogFileName);
-				// A null message throws here, outside the try. Continuation lines are indented
-				// under the message column.
-				p_Message = p_Message.Replace("\r\n", "\r\n" + IndentString.Substring(0, LineIndent));
 				try
 				{
 
@@ -1419,7 +1419,7 @@ namespace SelteMex.Logging
 				oleDbCommand.ExecuteNonQuery();
 				bsuccessed = true;
 			} // try
-			catch (System.IO.IOException)
+			catch
 			{
 				bsuccessed = false;
 			}
@@ -1494,6 +1494,9 @@ namespace SelteMex.Logging
 
 			lock(typeof(Logger))
 			{
+				// convert LF to <br> tag; a null message throws here, before the file is opened
+				p_Message = p_Message.Replace("\r\n", "<br>");
+
 				// On first creation the directory is made and the stylesheet reference written, so
 				// that it comes before any table.
 				if (File.Exists(LogFileName))
@@ -1503,15 +1506,12 @@ namespace SelteMex.Logging
 				else
 				{
 					string dir = Path.GetDirectoryName(LogFileName);
-					// A bare file name was made absolute by the LogFileName setter, so dir is not
-					// empty here.
-					if (! Directory.Exists(dir)) Directory.CreateDirectory(dir);
+					// A bare file name assigned after the first one stays relative, so dir is empty
+					// and the file goes to the current directory.
+					if (dir != "" && ! Directory.Exists(dir)) Directory.CreateDirectory(dir);
 					sw = File.AppendText(LogFileName);
 					sw.Write(HTML.Style(CssFileName, true));
 				} // if Exists
-
-				// convert LF to <br> tag
-				p_Message = p_Message.Replace("\r\n", "<br>");
 			
 				try
 				{
