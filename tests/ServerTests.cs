@@ -266,6 +266,9 @@ namespace Tests
 			nts.txtHomelap.Text = Host.Home + "/nincs";
 			Priv.Call(nts, "btnGetState_Click", null, EventArgs.Empty);
 			Assert.True(((Button)Priv.Get(nts, "btnInstallSoftware")).Enabled);
+			// The port cleared after the check is asked for, not read as a number.
+			nts.txtPort.Text = "";
+			Assert.Equal(new string[] { "Hiba: A telepítéshez töltse ki a formot!" }, Host.AnswerMessageBoxes(() => Priv.Call(nts, "btnInstallSoftware_Click", null, EventArgs.Empty)));
 		}
 	}
 }

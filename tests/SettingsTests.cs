@@ -53,5 +53,53 @@ namespace Tests
 				wh.Logout();
 			}
 		}
+
+		[Fact]
+		public void MaintenanceShowsAnErrorReplyAndDeletesTheSelectedUser()
+		{
+			WebHandler admin = Host.Login("admin", "adminpass");
+			Settings settings = new Settings();
+			settings.serverpath = Host.Home;
+			settings.server = "127.0.0.1";
+			settings.user = "teamserv";
+			settings.pass = "teamserv";
+			ListBox list = (ListBox)Priv.Get(settings, "lbUsers");
+			try
+			{
+				// A user who is not logged in gets the server's refusal, not its text as names.
+				Assert.Equal(new string[] { "Hiba: TSE016: " + admin.PHPErrCodeToMsg("TSE016") }, Host.AnswerMessageBoxes(settings.Show));
+				Assert.Empty(list.Items);
+				settings.Close();
+
+				foreach (string name in new string[] { "elso", "masodik", "harmadik" })
+					Assert.True(admin.PHPValidate(admin.PHPAddUser(name, "jelszo", name + "@example.com", Level.Developer)), admin.LastError);
+				settings = new Settings();
+				settings.serverpath = Host.Home;
+				settings.server = "127.0.0.1";
+				settings.user = "teamserv";
+				settings.pass = "teamserv";
+				settings.UserId = admin.UserId;
+				list = (ListBox)Priv.Get(settings, "lbUsers");
+				settings.Show();
+				// Another client deletes a user listed before the one chosen here.
+				Assert.True(admin.PHPValidate(admin.PHPDelUser(list.Items.IndexOf("elso").ToString())), admin.LastError);
+				list.SelectedIndex = list.Items.IndexOf("masodik");
+				Assert.Equal(new string[] { "Információ: Törlés sikeres!" }, Host.AnswerMessageBoxes(() => Priv.Call(settings, "btnDelete_Click", null, EventArgs.Empty)));
+				string users = admin.PHPGetUsers();
+				Assert.DoesNotContain("masodik", users);
+				Assert.Contains("harmadik", users);
+			}
+			finally
+			{
+				settings.Close();
+				foreach (string name in new string[] { "elso", "masodik", "harmadik" })
+				{
+					int position = Array.IndexOf(admin.PHPGetUsers().Substring(7).Split('|'), name);
+					if (position != -1)
+						admin.PHPDelUser(position.ToString());
+				}
+				admin.Logout();
+			}
+		}
 	}
 }

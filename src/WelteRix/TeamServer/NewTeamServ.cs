@@ -134,7 +134,7 @@ namespace WelteRix.TeamServer {
 			//
 			this.txtPort.Location = new System.Drawing.Point(96, 120);
 			this.txtPort.Name = "txtPort";
-			this.txtPort.SetRange = new System.Drawing.Size(0, 10000);
+			this.txtPort.SetRange = new System.Drawing.Size(0, 65535);
 			this.txtPort.Size = new System.Drawing.Size(168, 20);
 			this.txtPort.TabIndex = 2;
 			this.txtPort.Text = "21";
@@ -375,6 +375,9 @@ namespace WelteRix.TeamServer {
 		void btnSave_Click(object sender, EventArgs e) {
 			if(txtTSName.Text != "" && txtHomelap.Text != "" && txtServer.Text != "" && txtUser.Text != "" && txtPass.Text != "" && txtPort.Text != "") {
 				try {
+					// The port is read before the file is opened, so a port text that does not
+					// parse shows the failure message and leaves no half-written file.
+					int port = Convert.ToInt32(txtPort.Text);
 					// The file name comes straight from the server name, so saving a second server
 					// under the same name overwrites the first. The TeamServers folder has to
 					// exist under the working directory, or the save fails and shows the error
@@ -388,9 +391,7 @@ namespace WelteRix.TeamServer {
 					// Lines are written in a fixed order: name, home page, FTP host, user,
 					// password, port. Whatever reads .jts files depends on this order.
 					sw.WriteLine(txtPass.Text);
-					// A port text that does not parse throws here. The catch below then shows the
-					// failure message, and the half-written file is left in place.
-					sw.WriteLine(Convert.ToInt32(txtPort.Text));
+					sw.WriteLine(port);
 					sw.Close();
 					file.Close();
 					TSName = txtTSName.Text;
@@ -411,9 +412,10 @@ namespace WelteRix.TeamServer {
 		}
 
 		public string GetDataFromServer(string QueryString) {
+			WebResponse myResp = null;
 			try {
 				WebRequest myReq = WebRequest.Create(QueryString);
-				WebResponse myResp = myReq.GetResponse();
+				myResp = myReq.GetResponse();
 				StreamReader sr = new StreamReader(myResp.GetResponseStream(),System.Text.Encoding.UTF8);
 				string s = sr.ReadToEnd();
 				myReq.Abort();
@@ -422,6 +424,8 @@ namespace WelteRix.TeamServer {
 				return s;
 			}
 			catch(Exception) {
+				if(myResp != null)
+					myResp.Close();
 				// An empty string stands for both failure and an empty response, so callers cannot
 				// tell these apart.
 				return "";
@@ -447,12 +451,15 @@ namespace WelteRix.TeamServer {
 		}
 
 		void btnInstallSoftware_Click(object sender, EventArgs e) {
+			// The port box may have been cleared since the check.
+			if(txtPort.Text == "") {
+				MessageBox.Show("A telepítéshez töltse ki a formot!", "Hiba");
+				return;
+			}
 			SoftwareInstal nsi = new SoftwareInstal();
 			nsi.server = txtServer.Text;
 			nsi.user = txtUser.Text;
 			nsi.pass = txtPass.Text;
-			// This is not inside a try, so a non-numeric port text throws out of the click
-			// handler.
 			nsi.port = Convert.ToInt32(txtPort.Text);
 			nsi.serverpath = txtHomelap.Text;
 			nsi.ShowDialog();

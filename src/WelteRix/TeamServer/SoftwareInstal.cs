@@ -65,7 +65,7 @@ namespace WelteRix.TeamServer
 		public string GetDataFromServer(string QueryString)
 		{
 			WebRequest MyRequest;
-			WebResponse MyResponse;
+			WebResponse MyResponse=null;
 			string Result="";
 			try
 			{
@@ -81,6 +81,8 @@ namespace WelteRix.TeamServer
 			{ 
 				LastError=Ex.Message;
 				Result="";
+				if(MyResponse!=null)
+					MyResponse.Close();
 			}
 			return Result;
 		}
@@ -398,8 +400,7 @@ private string EndSQL =", '0');";
 					ftp.pass = pass;
 					ftp.port = port;
 					ftp.Connect();
-					progressBar1.Value=10;
-					this.Refresh();
+					OnFormThread(delegate{progressBar1.Value=10;this.Refresh();});
 					try
 					{
 						//Itt próbáljuk ellenörzin, hogy a megadott directory létezik-e
@@ -429,20 +430,17 @@ private string EndSQL =", '0');";
 						ftp.MakeDir("Files");
 						ftp.ChangeDir("/wwwroot");
 					}
-					progressBar1.Value=20;
-					this.Refresh();
+					OnFormThread(delegate{progressBar1.Value=20;this.Refresh();});
 					ftp.OpenUpload(Application.StartupPath + "\\Software\\teamserv.php", "teamserv.php");
 					// DoUpload is called until it returns 0 or less, which means the whole file
 					// has been sent before the next step starts.
 					do {}
 					while	(ftp.DoUpload()>0);
-					progressBar1.Value=40;
-					this.Refresh();
+					OnFormThread(delegate{progressBar1.Value=40;this.Refresh();});
 					ftp.OpenUpload(Application.StartupPath + "\\Software\\InstallSQL.php", "InstallSQL.php");
 					do {}
 					while	(ftp.DoUpload()>0);
-					progressBar1.Value=60;
-					this.Refresh();
+					OnFormThread(delegate{progressBar1.Value=60;this.Refresh();});
 					//Létrehozzuk aDatabaseInfo.php fájtl hogy berakjuk azt a szerverre
 					FileStream FS = new FileStream(Application.StartupPath + "\\Software\\DatabaseInfo.php",FileMode.Create);
 					StreamWriter SW = new StreamWriter(FS);
@@ -464,14 +462,12 @@ private string EndSQL =", '0');";
 					SW.WriteLine("?>");
 					SW.Close();
 					FS.Close();
-					progressBar1.Value=70;
-					this.Refresh();
+					OnFormThread(delegate{progressBar1.Value=70;this.Refresh();});
 					//Berakjuk a szerverre
 					ftp.OpenUpload(Application.StartupPath + "\\Software\\DatabaseInfo.php", "databaseinfo.php");
 					do {}
 					while	(ftp.DoUpload()>0);
-					progressBar1.Value=80;
-					this.Refresh();
+					OnFormThread(delegate{progressBar1.Value=80;this.Refresh();});
 					//És végrehajtajuk azt
 					string Result = GetDataFromServer(serverpath + "/InstallSQL.php");
 					// Success is judged only by the marker "ok ret" appearing somewhere in the
@@ -479,23 +475,19 @@ private string EndSQL =", '0');";
 					// as failure.
 					if(Result.IndexOf("ok ret")!=-1)
 					{
-						progressBar1.Value=90;
-						this.Refresh();
+						OnFormThread(delegate{progressBar1.Value=90;this.Refresh();});
 						//törlüm az InstallSQL.php-t
 						ftp.RemoveFile("InstallSQL.php");
-						progressBar1.Value=95;
-						this.Refresh();
+						OnFormThread(delegate{progressBar1.Value=95;this.Refresh();});
 						ftp.Disconnect();
-						progressBar1.Value=100;
-						this.Refresh();
+						OnFormThread(delegate{progressBar1.Value=100;this.Refresh();});
 						MessageBox.Show("A telepítés sikeres!!!","Információ");
-						this.DialogResult=DialogResult.OK;
-						this.Close();
+						OnFormThread(delegate{this.DialogResult=DialogResult.OK;this.Close();});
 					}
 					else
 					{
 						WebHandler WH = new WebHandler("","","","",0);
-						MessageBox.Show("Az adatbázist nem sikerült létrehozni!\nHiba:" + WH.GetErrorMsg(Result),"Hiba");
+						MessageBox.Show("Az adatbázist nem sikerült létrehozni!\nHiba:" + (Result==""?LastError:WH.GetErrorMsg(Result)),"Hiba");
 						MessageBox.Show(Result);
 					}
 				}
@@ -511,10 +503,23 @@ private string EndSQL =", '0');";
 			}
 		}
 
+		/// <summary>
+		/// Install runs on InstallerThread, so it changes the form's controls through this, on the
+		/// form's own thread.
+		/// </summary>
+		private void OnFormThread(MethodInvoker Work)
+		{
+			if(this.InvokeRequired)
+				this.Invoke(Work);
+			else
+				Work();
+		}
+
 		private void btnInstall_Click(object sender, System.EventArgs e)
 		{
-			// Install runs on a separate thread but updates progressBar1 and closes the form
-			// directly.
+			// Install runs on a separate thread, one at a time: a click while it runs is ignored.
+			if(InstallerThread!=null && InstallerThread.IsAlive)
+				return;
 			InstallerThread = new Thread(new System.Threading.ThreadStart(Install ));
 			InstallerThread.Start();
 		}

@@ -275,7 +275,13 @@ namespace WelteRix.TeamServer.Dialogs
         private void lbUsers_SelectedIndexChanged(object sender, System.EventArgs e)
         {
             // Users and the list box share one array, so the selected index addresses the same
-            // name. SelectedIndex is -1 when nothing is selected.
+            // name. SelectedIndex is -1 while nothing is selected, as when the list is re-bound:
+            // then there is no name to show or delete.
+            if ( lbUsers.SelectedIndex == -1 )
+            {
+                btnDelete.Enabled = false;
+                return;
+            }
             txtUName.Text = Users[lbUsers.SelectedIndex];
             btnDelete.Enabled = true;
         }
@@ -286,9 +292,16 @@ namespace WelteRix.TeamServer.Dialogs
             WHandler.UserId = UserId;
             WHandler.LogedIn = true;
             string Result = WHandler.PHPGetUsers();
+            // An error reply is shown, and the list is left empty.
+            if ( ! WHandler.PHPValidate( Result ) )
+            {
+                MessageBox.Show( WHandler.LastError, "Hiba" );
+                Users = new string[0];
+                lbUsers.DataSource = Users;
+                return;
+            }
             // Keeps only the text after the "ok ret" marker plus one separator character, 7
-            // characters in all. If the marker is absent, IndexOf gives -1 and the cut starts at
-            // index 6 of the raw reply.
+            // characters in all.
             string User = Result.Substring( Result.IndexOf("ok ret")+7 );
             // Names are '|'-separated. A trailing '|' or an empty list still yields an empty
             // entry, so the list box is never left with zero items.
@@ -301,16 +314,24 @@ namespace WelteRix.TeamServer.Dialogs
             WebHandler WHandler = new WebHandler( serverpath, server, user, pass, port );
             WHandler.UserId = UserId;
             WHandler.LogedIn = true;
-            // The backend receives the list position as a string, not the user name. It only
-            // matches a backend record while the order of the last fetched list holds.
-            if ( WHandler.PHPValidate( WHandler.PHPDelUser( lbUsers.SelectedIndex.ToString() ) ) )
+            // The backend receives the list position as a string, not the user name, so the
+            // selected name is looked up in a list fetched just now: a change that another client
+            // made since this dialog fetched its list does not shift it onto another user.
+            string Current = WHandler.PHPGetUsers();
+            if ( WHandler.PHPValidate( Current )
+                && WHandler.PHPValidate( WHandler.PHPDelUser( Array.IndexOf( Current.Substring( Current.IndexOf("ok ret")+7 ).Split( new Char[] {'|'} ), Users[lbUsers.SelectedIndex] ).ToString() ) ) )
             {
                 MessageBox.Show( "Törlés sikeres!", "Információ" );
                 string Result = WHandler.PHPGetUsers();
                 // Re-fetches the list after the change. Assigning a new array re-binds the list
                 // box and resets the selection.
-                Users = Result.Substring( Result.IndexOf("ok ret")+7 ).Split( new Char[] {'|'} );           
-                lbUsers.DataSource = Users;
+                if ( WHandler.PHPValidate( Result ) )
+                {
+                    Users = Result.Substring( Result.IndexOf("ok ret")+7 ).Split( new Char[] {'|'} );
+                    lbUsers.DataSource = Users;
+                }
+                else
+                    MessageBox.Show( WHandler.LastError, "Hiba" );
             }
             else
                 MessageBox.Show( WHandler.LastError, "Hiba" );
@@ -333,8 +354,13 @@ namespace WelteRix.TeamServer.Dialogs
                 {
                     MessageBox.Show( "Felhasználó elkészült!", "Információ" );
                     string Result = WHandler.PHPGetUsers();
-                    Users = Result.Substring( Result.IndexOf("ok ret")+7 ).Split( new Char[] {'|'} );           
-                    lbUsers.DataSource = Users;
+                    if ( WHandler.PHPValidate( Result ) )
+                    {
+                        Users = Result.Substring( Result.IndexOf("ok ret")+7 ).Split( new Char[] {'|'} );
+                        lbUsers.DataSource = Users;
+                    }
+                    else
+                        MessageBox.Show( WHandler.LastError, "Hiba" );
                 }
                 else
                     MessageBox.Show( WHandler.LastError, "Hiba" );
