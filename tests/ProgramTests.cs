@@ -202,6 +202,9 @@ namespace Tests
 			Assert.False(wh.PHPValidate("err[TSE006]"));
 			Assert.Equal("TSE006: " + wh.PHPErrCodeToMsg("TSE006"), wh.LastError);
 			Assert.StartsWith("Ismeretlen hibakód", wh.PHPErrCodeToMsg("TSE999"));
+			// A request that fails is a failed login with the request's own error.
+			Assert.False(wh.Login("admin", "adminpass"));
+			Assert.DoesNotContain("TSE", wh.LastError);
 			Assert.False(wh.Logout());
 		}
 	}

@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using WelteRix.TeamServer;
@@ -164,9 +166,11 @@ namespace Tests
 				Assert.True(admin.CheckInNoEvent(local, "terv.txt"), admin.LastError);
 				Transfer(admin, true);
 				Assert.Equal("második változat, hosszabb", File.ReadAllText(Host.Root + "/wwwroot/Files/terv.txt"));
-				Assert.True(other.CheckOutNoEvent("terv.txt", Path.Combine(Priv.TempDir(), "terv.txt")), other.LastError);
+				string otherLocal = Path.Combine(Priv.TempDir(), "terv.txt");
+				Assert.True(other.CheckOutNoEvent("terv.txt", otherLocal), other.LastError);
 				Transfer(other, false);
-				Assert.True(other.PHPValidate(other.PHPCheckIn("terv.txt")));
+				// The one-call check-in needs nobody to watch its progress.
+				Assert.True(other.CheckIn(otherLocal, "terv.txt"), other.LastError);
 			}
 			finally
 			{
@@ -193,11 +197,97 @@ namespace Tests
 				Assert.True(wh.PHPValidate(wh.PHPCheckOut("jegyzet.txt")));
 				Assert.True(changed.WaitOne(10000));
 				Assert.Contains("jegyzet.txt|Checked Out(admin)", files.ToArray());
+				ArrayList listed = null;
+				Assert.True(wh.GetFileNamesFromTheProjServer(ref listed), wh.LastError);
+				Assert.Contains("jegyzet.txt|Checked Out(admin)", listed.ToArray());
+				// Later rounds find the file again: it is held once.
+				Thread.Sleep(500);
+				Assert.Single(Array.FindAll(Global.Instance.CheckedOutFiles.ToArray(), name => "jegyzet.txt".Equals(name)));
 			}
 			finally
 			{
 				wh.PHPCheckIn("jegyzet.txt");
 				wh.Logout();
+			}
+		}
+
+		[Fact]
+		public void WindowUploadsChecksOutAndChecksInAFile()
+		{
+			WebHandler admin = Host.Login("admin", "adminpass");
+			string source = Path.Combine(Priv.TempDir(), "ablak.txt");
+			File.WriteAllText(source, "feltöltve");
+			using (TeamServManager main = new TeamServManager())
+			{
+				TeamServManager.SavePath = Priv.TempDir() + Path.DirectorySeparatorChar;
+				TeamServManager.serverpath = Host.Home;
+				TeamServManager.server = "127.0.0.1";
+				TeamServManager.user = "teamserv";
+				TeamServManager.pass = "teamserv";
+				TeamServManager.port = 21;
+				TeamServManager.UserId = admin.UserId;
+				Action<XPTable.Models.Row, string> waitFor = (row, state) =>
+				{
+					for (int wait = 0; wait < 100 && row.Cells[0].Text != state; wait++)
+						Thread.Sleep(100);
+					Assert.Equal(state, row.Cells[0].Text);
+				};
+				try
+				{
+					((OpenFileDialog)Priv.Get(main, "openFileDialog1")).FileName = source;
+					Host.Answer(() => Priv.Call(main, "btnUpload_Click", null, EventArgs.Empty), form =>
+					{
+						foreach (Control control in form.Controls)
+							if (control is Button && control.Text == "Open")
+								((Button)control).PerformClick();
+					});
+					XPTable.Models.Row uploaded = main.FilesTableModel.Rows[0];
+					waitFor(uploaded, "Becsekkolt");
+					Priv.Call(main, "FilesTable_CellButtonClicked", null, new XPTable.Events.CellButtonEventArgs(uploaded.Cells[3]));
+					waitFor(uploaded, "Kicsekkolt");
+					File.WriteAllText(TeamServManager.SavePath + "ablak.txt", "módosítva");
+					Priv.Call(main, "FilesTable_CellButtonClicked", null, new XPTable.Events.CellButtonEventArgs(uploaded.Cells[4]));
+					waitFor(uploaded, "Becsekkolt");
+					Assert.Equal("módosítva", File.ReadAllText(Host.Root + "/wwwroot/Files/ablak.txt"));
+				}
+				finally
+				{
+					admin.PHPCheckIn("ablak.txt");
+					admin.Logout();
+				}
+			}
+		}
+
+		[Fact]
+		public void TransfersUseTheServersFtpPort()
+		{
+			Host.Install();
+			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			int port = ((IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+			// A second FTP server on that port, whose user the one on port 21 does not know.
+			Process ftp = Process.Start(new ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p " + port + " -w -u masik -P masik -d " + Host.Root) { UseShellExecute = false, RedirectStandardError = true });
+			try
+			{
+				for (int wait = 0; wait < 50; wait++)
+					try { new TcpClient("127.0.0.1", port).Close(); break; }
+					catch (SocketException) { Thread.Sleep(100); }
+				WebHandler wh = new WebHandler(Host.Home, "127.0.0.1", "masik", "masik", port);
+				Assert.True(wh.Login("admin", "adminpass"), wh.LastError);
+				try
+				{
+					Upload(wh, "port.txt", "másik port");
+					Assert.Equal("másik port", File.ReadAllText(Host.Root + "/wwwroot/Files/port.txt"));
+				}
+				finally
+				{
+					wh.Logout();
+				}
+			}
+			finally
+			{
+				ftp.Kill();
 			}
 		}
 

@@ -74,7 +74,7 @@ namespace WelteRix.TeamServer
 			InitializeComponent();
 
 			XPTable.Renderers.GradientHeaderRenderer ghr = new XPTable.Renderers.GradientHeaderRenderer();
-			this.FilesTable.HeaderRenderer = ghr;
+			this.table1.HeaderRenderer = ghr;
 			// The progress bar is re-parented into the status bar at run time and docked right.
 			this.progressBar1.Parent=this.statusBar1;
 			this.progressBar1.Dock=DockStyle.Right;
@@ -89,7 +89,7 @@ namespace WelteRix.TeamServer
 			InitializeComponent();
 
 			XPTable.Renderers.GradientHeaderRenderer ghr = new XPTable.Renderers.GradientHeaderRenderer();
-			this.FilesTable.HeaderRenderer = ghr;
+			this.table1.HeaderRenderer = ghr;
 			this.progressBar1.Parent=this.statusBar1;
 			this.progressBar1.Dock=DockStyle.Right;
 		}
@@ -584,7 +584,7 @@ namespace WelteRix.TeamServer
 			try
 			{
 				this.table1.SuspendLayout();
-				ActiveThreads++;
+				Interlocked.Increment(ref ActiveThreads);
 
 				progressBar1.Value=0;
 				progressBar1.Maximum=4;
@@ -682,7 +682,7 @@ namespace WelteRix.TeamServer
 				stbServer.Text="Nincs kapcsolat";
 				stbUser.Text="Nincs felhasználó";
 			}
-			ActiveThreads--;
+			Interlocked.Decrement(ref ActiveThreads);
 			this.table1.ResumeLayout(false);
 		}
 		/// <summary>
@@ -708,7 +708,7 @@ namespace WelteRix.TeamServer
 		{
 			try
 			{
-				ActiveThreads++;
+				Interlocked.Increment(ref ActiveThreads);
 				log.WriteInfo(Thread.CurrentThread.GetHashCode(),"Thread started...");
 
 				object[] objs=(object[])state;
@@ -717,7 +717,7 @@ namespace WelteRix.TeamServer
 				log.WriteInfo(Thread.CurrentThread.GetHashCode(),"Command:"+cmd);
 				log.WriteInfo(Thread.CurrentThread.GetHashCode(),"(Server)FileName:"+cell.Row.Cells[1].Text);
 				//Columns 1)icon,2)filename,3)progressbar,4)checkout,5)checkin
-				ThreadRows.Add(Thread.CurrentThread.GetHashCode().ToString(),cell.Row.Index.ToString());
+				lock(ThreadRows) ThreadRows.Add(Thread.CurrentThread.GetHashCode().ToString(),cell.Row.Index.ToString());
 				log.WriteInfo(Thread.CurrentThread.GetHashCode(),"Added to ThreadRows");
 				int CurProgress=0;
 				long FileSize=0, TotalBytesLeft=0;
@@ -822,7 +822,7 @@ namespace WelteRix.TeamServer
 						}
 						break;
 				}
-				ThreadRows.Remove(Thread.CurrentThread.GetHashCode().ToString());
+				lock(ThreadRows) ThreadRows.Remove(Thread.CurrentThread.GetHashCode().ToString());
 				log.WriteInfo(Thread.CurrentThread.GetHashCode(),"Removeded from ThreadRows");
 				log.WriteInfo(Thread.CurrentThread.GetHashCode(),"Thread Ended...");
 			}
@@ -832,35 +832,35 @@ namespace WelteRix.TeamServer
 				{
 					// The row index stored in ThreadRows is the index at the time the command
 					// started. Clearing or rebuilding the table since then can make it point
-					// elsewhere or out of range, and the empty catch then drops the failure.
+					// elsewhere or out of range, so the error is logged before the row is looked up.
+					log.WriteError("Error: Thread aborted: "+thex.Message);
 					XPTable.Models.Row row=FilesTableModel.Rows[Convert.ToInt32(ThreadRows[Thread.CurrentThread.GetHashCode().ToString()])];
 					row.Cells[0].Text="Parancs elutasítva.";
-					row.Cells[1].Image=this.ilStates.Images[4];
-					log.WriteError("Error: Thread aborted: "+thex.Message);
+					row.Cells[0].Image=this.ilStates.Images[4];
 				}
 				catch
 				{
 				}
 				System.Windows.Forms.MessageBox.Show("Command canceled.","Fatal Error - "+Thread.CurrentThread.GetHashCode());
-				ThreadRows.Remove(Thread.CurrentThread.GetHashCode().ToString());
+				lock(ThreadRows) ThreadRows.Remove(Thread.CurrentThread.GetHashCode().ToString());
 			}
 			catch(System.Exception ex)
 			{
 				try
 				{
+					log.WriteError("Error: Fatal Error: Msg:"+ex.Message+Environment.NewLine+"Src:"+ex.Source+Environment.NewLine+"StT:"+ex.StackTrace+Environment.NewLine+"InE:"+ex.InnerException+Environment.NewLine+"TaS:"+ex.TargetSite+Environment.NewLine+"HlL:"+ex.HelpLink);
 					XPTable.Models.Row row=FilesTableModel.Rows[Convert.ToInt32(ThreadRows[Thread.CurrentThread.GetHashCode().ToString()])];
 					row.Cells[0].Text="Fatal Error.";
-					row.Cells[1].Image=this.ilStates.Images[4];
+					row.Cells[0].Image=this.ilStates.Images[4];
 					row.BackColor=Color.Red;
-					log.WriteError("Error: Fatal Error: Msg:"+ex.Message+Environment.NewLine+"Src:"+ex.Source+Environment.NewLine+"StT:"+ex.Source+Environment.NewLine+"InE:"+ex.InnerException+Environment.NewLine+"TaS:"+ex.TargetSite+Environment.NewLine+"HlL:"+ex.HelpLink);
 				}
 				catch
 				{
 				}
 				System.Windows.Forms.MessageBox.Show("Error Message: "+ex.Message,"Fatal Error - "+Thread.CurrentThread.GetHashCode());
-				ThreadRows.Remove(Thread.CurrentThread.GetHashCode().ToString());
+				lock(ThreadRows) ThreadRows.Remove(Thread.CurrentThread.GetHashCode().ToString());
 			}
-			ActiveThreads--;
+			Interlocked.Decrement(ref ActiveThreads);
 		}
 
 		/// <summary>
@@ -911,8 +911,8 @@ namespace WelteRix.TeamServer
 							new XPTable.Models.Cell("Upload starting...",this.ilStates.Images[3]),
 							new XPTable.Models.Cell(FileName),
 							new XPTable.Models.Cell(0),
-							new XPTable.Models.Cell("Check Out"),
-							new XPTable.Models.Cell("Check In")
+							new XPTable.Models.Cell("Kicsekkolás"),
+							new XPTable.Models.Cell("Becsekkolás")
 						}
 					));
 				// The new row is the last one at this moment, so its first cell identifies the row

@@ -97,12 +97,13 @@ namespace WelteRix.TeamServer
     /// </summary>
     public string GetDataFromServer( string QueryString)
     { 
+      WebResponse myWebResponse=null;
       try
       {
         //Webrequest létrehozása:
         WebRequest myWebRequest=WebRequest.Create(QueryString);
         //Webresonse megkérése és készen tartása:
-        WebResponse myWebResponse=myWebRequest.GetResponse();                       
+        myWebResponse=myWebRequest.GetResponse();
         Stream req=myWebResponse.GetResponseStream();
         //Stream reader létrehozása és bekötése a stream-re
         StreamReader reader=new StreamReader(req,System.Text.Encoding.UTF8);
@@ -119,6 +120,8 @@ namespace WelteRix.TeamServer
         // An empty return is the failure signal, so callers cannot tell a failed request from an
         // empty reply.
         this.LastError=e.Message;
+        if(myWebResponse!=null)
+          myWebResponse.Close();
         return "";
       }
     }
@@ -196,10 +199,12 @@ namespace WelteRix.TeamServer
     #region GetErrorMsg(text):string                   //ErrorCode kinyerése illetve a hiba licit
     public string GetErrorMsg(string text)
     {
-      // Takes the six characters after "err[" as the code, e.g. "err[TSE003]" gives "TSE003". If
-      // "err[" is missing, IndexOf returns -1 and the substring starts at index 3. If fewer than
-      // six characters follow, Substring throws.
-      string errcode=text.Substring(text.IndexOf("err[")+4,6);
+      // Takes the six characters after "err[" as the code, e.g. "err[TSE003]" gives "TSE003". A
+      // reply without a code is the message itself; an empty one, the failed request's error.
+      int start=text.IndexOf("err[")+4;
+      if(start==3 || text.Length<start+6)
+        return text==""?LastError:text;
+      string errcode=text.Substring(start,6);
       return errcode+": "+PHPErrCodeToMsg(errcode);
     }
     #endregion
@@ -323,8 +328,15 @@ namespace WelteRix.TeamServer
             UserId=0;
             LoginedUserName="";
             LogedIn=false;
-            // The fields are cleared before Abort, so the catch below only covers a failure of
-            // Abort or of the list reset.
+            // The paused poller is resumed first, as a suspended thread cannot be aborted; this
+            // lock keeps it from starting a round, so the abort ends it at once. The fields are
+            // cleared before Abort, so the catch below only covers a failure of Abort or of the
+            // list reset.
+            try
+            {
+              InfoDownloaderThread.Resume();
+            }
+            catch{}
             InfoDownloaderThread.Abort();
             FileNames=new ArrayList();
             return true;
@@ -376,9 +388,7 @@ namespace WelteRix.TeamServer
           this.ftp.server=server;
           this.ftp.user=user;
           this.ftp.pass=pass;
-          // The port is fixed at 21 here, not taken from the port field, which only InfoDownloader
-          // uses.
-          this.ftp.port=21;
+          this.ftp.port=port;
           this.ftp.Connect();
           this.ftp.ChangeDir("/wwwroot");
           this.ftp.ChangeDir("/wwwroot/Files");
@@ -424,7 +434,7 @@ namespace WelteRix.TeamServer
             ftp.server=server;
             ftp.user=user;
             ftp.pass=pass;
-            ftp.port=21;
+            ftp.port=port;
             ftp.Connect();
             ftp.ChangeDir("/wwwroot");
             ftp.ChangeDir("/wwwroot/Files");
@@ -500,7 +510,7 @@ namespace WelteRix.TeamServer
           this.ftp.server=server;
           this.ftp.user=user;
           this.ftp.pass=pass;
-          this.ftp.port=21;
+          this.ftp.port=port;
           this.ftp.Connect();
           this.ftp.ChangeDir("/wwwroot");
           this.ftp.ChangeDir("/wwwroot/Files");
@@ -510,17 +520,16 @@ namespace WelteRix.TeamServer
           while(this.ftp.DoUpload()>0)
           {
             curpro=(int)(ftp.BytesTotal*100/ftp.FileSize);
-            // The event is raised with no null check, so it throws if nobody has subscribed. The
-            // catch then reports that as a failed check-in even though the server side is already
-            // checked in.
-            ProgressChangedEvent(curpro,ftp.FileSize,ftp.BytesTotal);
+            // The event is raised only when somebody has subscribed.
+            if(ProgressChangedEvent!=null)
+              ProgressChangedEvent(curpro,ftp.FileSize,ftp.BytesTotal);
           }
           ftp.Disconnect();
           
           try
           {
-            // The list is keyed by the local path here, while CheckOut adds the server file name.
-            g.CheckedOutFiles.Remove(FileName);
+            // The list holds the server file name, as CheckOut adds it.
+            g.CheckedOutFiles.Remove(FileNameOnServer);
           }
           catch{}
           return true;
@@ -528,6 +537,11 @@ namespace WelteRix.TeamServer
         catch(Exception e)
         { 
           LastError=e.Message;
+          try
+          {
+            ftp.Disconnect();
+          }
+          catch{}
           return false;   
         }
       }
@@ -552,7 +566,7 @@ namespace WelteRix.TeamServer
           ftp.server=server;
           ftp.user=user;
           ftp.pass=pass;
-          ftp.port=21;
+          ftp.port=port;
           ftp.Connect();
           ftp.ChangeDir("/wwwroot");
           ftp.ChangeDir("/wwwroot/Files");
@@ -561,7 +575,7 @@ namespace WelteRix.TeamServer
           ftp.OpenUpload(FileName,FileNameOnServer,false);
           try
           {
-            g.CheckedOutFiles.Remove(FileName);
+            g.CheckedOutFiles.Remove(FileNameOnServer);
           }
           catch{}
           return true;
@@ -616,7 +630,7 @@ namespace WelteRix.TeamServer
         ftp.server=server;
         ftp.user=user;
         ftp.pass=pass;
-        ftp.port=21;
+        ftp.port=port;
         ftp.Connect();
         ftp.ChangeDir("/wwwroot");
         ftp.ChangeDir("/wwwroot/Files");
@@ -628,9 +642,9 @@ namespace WelteRix.TeamServer
         FileNames=(ArrayList)files.Clone();
         //Kicsekkoltatott fileok lekérdezése
         string RetOFnames=PHPGetCheckedOutFiles();
-        // Reply entries are separated by '|' and each one is "name#user". Here the ok marker is
-        // not stripped before splitting, unlike in InfoDownloader.
-        string[] OFnames=RetOFnames.Split('|');
+        // Reply entries are separated by '|' and each one is "name#user". The ok marker and one
+        // separator character are stripped first, as in InfoDownloader.
+        string[] OFnames=RetOFnames.Substring(RetOFnames.IndexOf(this.ok)+7).Split('|');
     
         //Listába helyezés
         string s;
@@ -761,7 +775,8 @@ namespace WelteRix.TeamServer
                 if(locFName==onec[0])
                 {
                   s="Checked Out("+onec[1]+")";
-                  if(LoginedUserName==onec[1])
+                  // Added once: every round finds the file again while it stays checked out.
+                  if(LoginedUserName==onec[1] && !this.g.CheckedOutFiles.Contains(onec[0]))
                     this.g.CheckedOutFiles.Add(onec[0]);
                   break;
                 }
