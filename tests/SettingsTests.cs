@@ -58,11 +58,17 @@ namespace Tests
 		public void MaintenanceShowsAnErrorReplyAndDeletesTheSelectedUser()
 		{
 			WebHandler admin = Host.Login("admin", "adminpass");
-			Settings settings = new Settings();
-			settings.serverpath = Host.Home;
-			settings.server = "127.0.0.1";
-			settings.user = "teamserv";
-			settings.pass = "teamserv";
+			Func<int, Settings> dialog = userId =>
+			{
+				Settings created = new Settings();
+				created.serverpath = Host.Home;
+				created.server = "127.0.0.1";
+				created.user = "teamserv";
+				created.pass = "teamserv";
+				created.UserId = userId;
+				return created;
+			};
+			Settings settings = dialog(0);
 			ListBox list = (ListBox)Priv.Get(settings, "lbUsers");
 			try
 			{
@@ -73,12 +79,7 @@ namespace Tests
 
 				foreach (string name in new string[] { "elso", "masodik", "harmadik" })
 					Assert.True(admin.PHPValidate(admin.PHPAddUser(name, "jelszo", name + "@example.com", Level.Developer)), admin.LastError);
-				settings = new Settings();
-				settings.serverpath = Host.Home;
-				settings.server = "127.0.0.1";
-				settings.user = "teamserv";
-				settings.pass = "teamserv";
-				settings.UserId = admin.UserId;
+				settings = dialog(admin.UserId);
 				list = (ListBox)Priv.Get(settings, "lbUsers");
 				settings.Show();
 				// Another client deletes a user listed before the one chosen here.
