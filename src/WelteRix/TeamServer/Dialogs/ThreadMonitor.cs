@@ -23,7 +23,7 @@ namespace WelteRix.TeamServer.Dialogs
     {
       // The components container is only created by the designer when components exist, so it can
       // be null here.
-      if (disposing && (object)components != null)
+      if (disposing && components != null)
         components.Dispose();
       base.Dispose( disposing );
     }
