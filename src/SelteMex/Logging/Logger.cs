@@ -445,8 +445,7 @@ namespace SelteMex.Logging
 		/// </summary>
 		void InfoInt(int p_MsgID, string p_Message)
 		{
-			int i = 2;
-			StackFrame sf = new StackFrame(i, true);
+			StackFrame sf = new StackFrame(2, true);
 			string Msg = null;
 			if (bAutoCallPath)
 			{
@@ -534,8 +533,7 @@ namespace SelteMex.Logging
 		[Conditional("DEBUG")]
 		public void FNTraceInt(int p_MsgID, string p_Message)
 		{
-			int i = 2;
-			StackFrame sf = new StackFrame(i, true);
+			StackFrame sf = new StackFrame(2, true);
 			string Msg = null;
 			// Unlike Info, trace entries always carry the call path, whatever bAutoCallPath says.
 			_DisableNL = (p_Message == null || LoggerMsgStore == eLoggerMsgStore.file); // no message or no html, after GetMemberInfo LF can be omitted
@@ -688,8 +686,7 @@ namespace SelteMex.Logging
 		[Conditional("DEBUG")]
 		public void EnterInt(int p_MsgID, string p_Message)
 		{
-			int i = 2;
-			StackFrame sf = new StackFrame(i, true);
+			StackFrame sf = new StackFrame(2, true);
 			string Msg = null;
 			_DisableNL = (p_Message == null || LoggerMsgStore == eLoggerMsgStore.file); // no message or no html, after GetMemberInfo LF can be omitted
 			if (_bFullLog)
@@ -763,8 +760,7 @@ namespace SelteMex.Logging
 		[Conditional("DEBUG")]
 		public void LeaveInt(int p_MsgID, string p_Message)
 		{
-			int i = 2;
-			StackFrame sf = new StackFrame(i, true);
+			StackFrame sf = new StackFrame(2, true);
 			string Msg = null;
 			_DisableNL = (p_Message == null || LoggerMsgStore == eLoggerMsgStore.file); // no message or no html, after GetMemberInfo LF can be omitted
 			if (_bFullLog)
@@ -833,8 +829,7 @@ namespace SelteMex.Logging
 		[Conditional("DEBUG"), Conditional("TRACE")]
 		public void TraceInt(int p_MsgID, string p_Message)
 		{
-			int i = 2;
-			StackFrame sf = new StackFrame(i, true);
+			StackFrame sf = new StackFrame(2, true);
 			string Msg = null;
 			if (bAutoCallPath)
 			{
@@ -910,8 +905,7 @@ namespace SelteMex.Logging
 		[Conditional("DEBUG")]
 		void DebugInt(int p_MsgID, string p_Message)
 		{
-			int i = 2;
-			StackFrame sf = new StackFrame(i, true);
+			StackFrame sf = new StackFrame(2, true);
 			string Msg = null;
 			if (bAutoCallPath)
 			{
@@ -988,8 +982,7 @@ namespace SelteMex.Logging
 		[Conditional("DEBUG"), Conditional("TRACE")]
 		void ErrorInt(int p_MsgID, string p_Message)
 		{
-			int i = 2;
-			StackFrame sf = new StackFrame(i, true);
+			StackFrame sf = new StackFrame(2, true);
 			string Msg = null;
 
 			// The store is not taken into account here, so text files get a line break after the
@@ -1063,14 +1056,7 @@ namespace SelteMex.Logging
 		void ExceptionInt(int p_MsgID, string p_Message)
 		{
 			// Frame 2 is the caller of the public Exception overload.
-			int i = 2;
-
-			StackTrace st = new StackTrace();
-			string FruitlessJump = (st.GetFrame(1)).GetFileName();
-			string Name = (new StackTrace()).GetFrame(1).GetMethod().Name;
-			string Methode = st.GetFrame(i).GetMethod().ToString();
-
-			StackFrame sf = new StackFrame(i, true);
+			StackFrame sf = new StackFrame(2, true);
 			string Msg = null;
 			_DisableNL = (p_Message == null); // no message, after GetMemberInfo LF can be omitted
 			if (_bFullLog)
@@ -1176,8 +1162,7 @@ namespace SelteMex.Logging
 			_DisableNL = false;
 			_Indent = false;
 
-			string s = Msg.ToString();
-			return s;
+			return Msg.ToString();
 		} // GetMemberInfo
 
 
@@ -1206,16 +1191,13 @@ namespace SelteMex.Logging
 		/// <returns></returns>
         public string LogTimeToString(DateTime p_DT)
 		{
-			DateTime dt = p_DT;
-			string s;
-			s = dt.Year				+ "/"
-				+ dt.Month.ToString("0#") + "/"
-				+ dt.Day.ToString("0#")+ ", "
-				+ dt.Hour.ToString("0#") + ":"
-				+ dt.Minute.ToString("0#") + ":"
-				+ dt.Second.ToString("0#") + "."
-				+ dt.Millisecond.ToString("00#");
-			return s;
+			return p_DT.Year			+ "/"
+				+ p_DT.Month.ToString("0#") + "/"
+				+ p_DT.Day.ToString("0#")+ ", "
+				+ p_DT.Hour.ToString("0#") + ":"
+				+ p_DT.Minute.ToString("0#") + ":"
+				+ p_DT.Second.ToString("0#") + "."
+				+ p_DT.Millisecond.ToString("00#");
 		} // LogTimeToString()
 
 
