@@ -269,14 +269,12 @@ namespace SelteMex.HTMLTool
         /// <param name="Width">The cell width</param>
         public static string TD(string Text,string Class,int Width)
         {
-            string strTD;
             // Width is always written, even when it is 0; use the two-argument overload to leave
             // it out.
-            strTD = "<TD"
+            return "<TD"
                 + IFNOTNULL(Class, " class='" + Class + "'")
                 + IFNOTNULL(Width.ToString(), " width='" + Width.ToString() + "'")
                 + ">" + IFNOTNULL(Text, Text) + "</TD>\n";
-            return strTD;
         }
 
         /// <summary>
@@ -286,11 +284,9 @@ namespace SelteMex.HTMLTool
         /// <param name="Class">The class name of the cell</param>
         public static string TD(string Text, string Class)
         {
-            string strTD;
-            strTD = "<TD"
+            return "<TD"
                 + IFNOTNULL(Class, " class='" + Class + "'")
                 + ">" + IFNOTNULL(Text, Text) + "</TD>\n";
-            return strTD;
         }
 
         /// <summary>
