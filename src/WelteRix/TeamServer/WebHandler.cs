@@ -104,9 +104,8 @@ namespace WelteRix.TeamServer
         WebRequest myWebRequest=WebRequest.Create(QueryString);
         //Webresonse megkérése és készen tartása:
         myWebResponse=myWebRequest.GetResponse();
-        Stream req=myWebResponse.GetResponseStream();
         //Stream reader létrehozása és bekötése a stream-re
-        StreamReader reader=new StreamReader(req,System.Text.Encoding.UTF8);
+        StreamReader reader=new StreamReader(myWebResponse.GetResponseStream(),System.Text.Encoding.UTF8);
         string data=reader.ReadToEnd();
         //Zárjuk a kapcsolatot:
         myWebRequest.Abort(); 
@@ -471,15 +470,13 @@ namespace WelteRix.TeamServer
     /// <returns></returns>
     public bool DoCheckOut(ref int CurProgress,ref long TotalLeftBytes,ref long FileSize)
     {
-      int Curpro=0;
       // The loop body returns at once, so each call moves one chunk and returns true. When no
       // bytes remain, the call disconnects and returns false.
       while(ftp.DoDownload()>0)
       {
         // Percent done is bytes so far times 100 divided by size, e.g. 512 of 2048 gives 25. A
         // file size of 0 throws DivideByZeroException.
-        Curpro=(int)(ftp.BytesTotal*100/ftp.FileSize);
-        CurProgress=Curpro;
+        CurProgress=(int)(ftp.BytesTotal*100/ftp.FileSize);
         FileSize=ftp.FileSize;
         TotalLeftBytes=ftp.BytesTotal;
         return true;
@@ -603,12 +600,10 @@ namespace WelteRix.TeamServer
     /// <returns></returns>
     public bool DoCheckIn(ref int CurProgress,ref long TotalLeftBytes,ref long FileSize)
     {
-      int Curpro=0;
       // Like DoCheckOut, each call moves one chunk. The last call disconnects.
       while(ftp.DoUpload()>0)
       {
-        Curpro=(int)(ftp.BytesTotal*100/ftp.FileSize);
-        CurProgress=Curpro;
+        CurProgress=(int)(ftp.BytesTotal*100/ftp.FileSize);
         FileSize=ftp.FileSize;
         TotalLeftBytes=ftp.BytesTotal;
         return true;
