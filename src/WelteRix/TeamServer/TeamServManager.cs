@@ -73,8 +73,7 @@ namespace WelteRix.TeamServer
 			//
 			InitializeComponent();
 
-			XPTable.Renderers.GradientHeaderRenderer ghr = new XPTable.Renderers.GradientHeaderRenderer();
-			this.table1.HeaderRenderer = ghr;
+			this.table1.HeaderRenderer = new XPTable.Renderers.GradientHeaderRenderer();
 			// The progress bar is re-parented into the status bar at run time and docked right.
 			this.progressBar1.Parent=this.statusBar1;
 			this.progressBar1.Dock=DockStyle.Right;
@@ -88,8 +87,7 @@ namespace WelteRix.TeamServer
 			//
 			InitializeComponent();
 
-			XPTable.Renderers.GradientHeaderRenderer ghr = new XPTable.Renderers.GradientHeaderRenderer();
-			this.table1.HeaderRenderer = ghr;
+			this.table1.HeaderRenderer = new XPTable.Renderers.GradientHeaderRenderer();
 			this.progressBar1.Parent=this.statusBar1;
 			this.progressBar1.Dock=DockStyle.Right;
 		}
@@ -727,7 +725,6 @@ namespace WelteRix.TeamServer
 				switch(cmd)
 				{
 					case "Check In":	
-						cell=((XPTable.Models.Cell)objs[1]);
 						cell.Row.Cells[4].Enabled=false;
 						cell.Row.Cells[3].Enabled=false;
 						cell.Row.Cells[0].Text="Becsekkolás...";
@@ -760,7 +757,6 @@ namespace WelteRix.TeamServer
 						}
 						break;
 					case "Check Out":													
-						cell=((XPTable.Models.Cell)objs[1]);
 						cell.Row.Cells[4].Enabled=false;
 						cell.Row.Cells[3].Enabled=false;
 						cell.Row.Cells[0].Text="Kicsekkolás...";
@@ -790,7 +786,6 @@ namespace WelteRix.TeamServer
 						}
 						break;
 					case "Upload":
-						cell=((XPTable.Models.Cell)objs[1]);
 						string FileName=objs[2].ToString();
 						cell.Row.Cells[4].Enabled=false;
 						cell.Row.Cells[3].Enabled=false;
@@ -1015,11 +1010,11 @@ namespace WelteRix.TeamServer
 					progress.rtb.Text+="Bejelentkezés a Team Serverbe..."+Environment.NewLine+"> ";
 					progress.rtb.Text+="Kérem várjon!!!"+Environment.NewLine+"> ";
 					progress.Refresh();
-					WelteRix.TeamServer.Dialogs.LoginForm log=new WelteRix.TeamServer.Dialogs.LoginForm();
-					log.ShowDialog();
+					WelteRix.TeamServer.Dialogs.LoginForm login=new WelteRix.TeamServer.Dialogs.LoginForm();
+					login.ShowDialog();
 					// LoginForm's result is not checked, so closing it still attempts a login with
 					// whatever its text boxes hold.
-					if(wh.Login(log.txtName.Text,log.txtPass.Text))
+					if(wh.Login(login.txtName.Text,login.txtPass.Text))
 					{
 						progress.rtb.Text+="Bejelentkezés sikeres!!!"+Environment.NewLine+"> ";
 						progress.Refresh();
