@@ -42,7 +42,7 @@ namespace Tests
 				{ "txtAUser", "admin" }, { "txtAPass", "adminpass" }, { "txtAEMail", "admin@example.com" } };
 			for (int i = 0; i < fields.GetLength(0); i++)
 				((TextBox)Priv.Get(si, fields[i, 0])).Text = fields[i, 1];
-			Priv.Call(si, "button1_Click", null, EventArgs.Empty);
+			Priv.Call(si, "btnValidateFTP_Click", null, EventArgs.Empty);
 			Assert.True(((Button)Priv.Get(si, "btnInstall")).Enabled);
 			Assert.Equal(new string[] { "Információ: A telepítés sikeres!!!" }, AnswerMessageBoxes(() => Priv.Call(si, "Install")));
 			installed = true;

@@ -309,7 +309,7 @@ private string EndSQL =", '0');";
 			this.btnValidateFTP.Size = new System.Drawing.Size(368, 23);
 			this.btnValidateFTP.TabIndex = 2;
 			this.btnValidateFTP.Text = "FTP Kapcsolat ellenörzése";
-			this.btnValidateFTP.Click += new System.EventHandler(this.button1_Click);
+			this.btnValidateFTP.Click += new System.EventHandler(this.btnValidateFTP_Click);
 			// 
 			// btnInstall
 			// 
@@ -367,7 +367,7 @@ private string EndSQL =", '0');";
 		
 		}
 
-		private void button1_Click(object sender, System.EventArgs e)
+		private void btnValidateFTP_Click(object sender, System.EventArgs e)
 		{
 			// These fields are public and nothing in this form fills them, so whoever opens the
 			// form must set them before checking the connection. The Install button is enabled
