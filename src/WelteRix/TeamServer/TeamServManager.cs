@@ -58,7 +58,7 @@ namespace WelteRix.TeamServer
 		private System.Windows.Forms.StatusBarPanel stbUser;
 		private System.Windows.Forms.Splitter splitter1;
 		private System.Windows.Forms.ProgressBar progressBar1;
-		private System.Windows.Forms.Button button1;
+		private System.Windows.Forms.Button btnMessages;
 		private System.Windows.Forms.Button btnDataModify;
 		/// <summary>
 		/// Sets the check-out folder, which GetLocalPath prefixes to every file name. It should end
@@ -141,7 +141,7 @@ namespace WelteRix.TeamServer
 			this.btnExit = new System.Windows.Forms.Button();
 			this.btnUpload = new System.Windows.Forms.Button();
 			this.spt1 = new System.Windows.Forms.Splitter();
-			this.button1 = new System.Windows.Forms.Button();
+			this.btnMessages = new System.Windows.Forms.Button();
 			this.btnDataModify = new System.Windows.Forms.Button();
 			this.btnDisConnect = new System.Windows.Forms.Button();
 			this.btnConnect = new System.Windows.Forms.Button();
@@ -238,7 +238,7 @@ namespace WelteRix.TeamServer
 			this.pnlTools.Controls.Add(this.btnExit);
 			this.pnlTools.Controls.Add(this.btnUpload);
 			this.pnlTools.Controls.Add(this.spt1);
-			this.pnlTools.Controls.Add(this.button1);
+			this.pnlTools.Controls.Add(this.btnMessages);
 			this.pnlTools.Controls.Add(this.btnDataModify);
 			this.pnlTools.Controls.Add(this.btnDisConnect);
 			this.pnlTools.Controls.Add(this.btnConnect);
@@ -349,20 +349,20 @@ namespace WelteRix.TeamServer
 			this.spt1.TabIndex = 6;
 			this.spt1.TabStop = false;
 			// 
-			// button1
+			// btnMessages
 			// 
-			this.button1.Dock = System.Windows.Forms.DockStyle.Left;
-			this.button1.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-			this.button1.ImageAlign = System.Drawing.ContentAlignment.TopCenter;
-			this.button1.ImageIndex = 7;
-			this.button1.ImageList = this.ilButtons;
-			this.button1.Location = new System.Drawing.Point(240, 0);
-			this.button1.Name = "button1";
-			this.button1.Size = new System.Drawing.Size(80, 56);
-			this.button1.TabIndex = 9;
-			this.button1.Text = "Üzenetek";
-			this.button1.TextAlign = System.Drawing.ContentAlignment.BottomCenter;
-			this.button1.Visible = false;
+			this.btnMessages.Dock = System.Windows.Forms.DockStyle.Left;
+			this.btnMessages.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+			this.btnMessages.ImageAlign = System.Drawing.ContentAlignment.TopCenter;
+			this.btnMessages.ImageIndex = 7;
+			this.btnMessages.ImageList = this.ilButtons;
+			this.btnMessages.Location = new System.Drawing.Point(240, 0);
+			this.btnMessages.Name = "btnMessages";
+			this.btnMessages.Size = new System.Drawing.Size(80, 56);
+			this.btnMessages.TabIndex = 9;
+			this.btnMessages.Text = "Üzenetek";
+			this.btnMessages.TextAlign = System.Drawing.ContentAlignment.BottomCenter;
+			this.btnMessages.Visible = false;
 			// 
 			// btnDataModify
 			// 
