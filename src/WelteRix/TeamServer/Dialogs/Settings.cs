@@ -302,10 +302,9 @@ namespace WelteRix.TeamServer.Dialogs
             }
             // Keeps only the text after the "ok ret" marker plus one separator character, 7
             // characters in all.
-            string User = Result.Substring( Result.IndexOf("ok ret")+7 );
             // Names are '|'-separated. A trailing '|' or an empty list still yields an empty
             // entry, so the list box is never left with zero items.
-            Users = User.Split( new Char[] {'|'} );           
+            Users = Result.Substring( Result.IndexOf("ok ret")+7 ).Split( new Char[] {'|'} );
             lbUsers.DataSource = Users;
         }
 
@@ -341,8 +340,8 @@ namespace WelteRix.TeamServer.Dialogs
         {
             NewUser NUform = new NewUser();
 
-            // The combo lists the Level names in declaration order, so a selected index cast to
-            // Level matches only while the enum values run 0, 1, 2 without gaps.
+            // The combo lists the Level names in value order, so a selected index cast to Level
+            // matches only while the enum values run 0, 1, 2 without gaps.
             NUform.cbLevel.DataSource = Enum.GetNames( typeof( Level ) );
 
             if ( NUform.ShowDialog() == DialogResult.OK )
